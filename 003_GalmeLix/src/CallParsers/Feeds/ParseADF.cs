@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Xml;
-using Zenvoria.Lib.Helpers;
 
 namespace GalmeLix.CallParsers.Feeds
 {
@@ -32,11 +31,11 @@ namespace GalmeLix.CallParsers.Feeds
 			calldata = calldata.Replace("      <![CDATA[ ", "");
 			calldata = calldata.Replace("\t\t\t\t<![CDATA[", "");
 			calldata = calldata.Replace("<![CDATA[", "");
-			calldata = calldata.Replace(">]]>",">");
-			calldata = calldata.Replace("]]>","");
 			calldata = calldata.Replace("                                ]]> ", "");
 			calldata = calldata.Replace("      ]]> ", "");
 			calldata = calldata.Replace("\t\t\t\t]]>", "");
+			calldata = calldata.Replace(">]]>",">");
+			calldata = calldata.Replace("]]>","");
 			// Ampersands are turned into ";amp;" so LoadXml does not fail on a bare "&"; the call
 			// URL is turned back into "&" further down.
 			calldata = calldata.Replace(" & "," ;amp; ");
@@ -108,9 +107,8 @@ namespace GalmeLix.CallParsers.Feeds
 			cust.callDuration = GetValueFromXml(doc, "/adf/prospect/customer/comments/call/duration");
 			if (SwitchForWho) cust.callDuration = GetValueFromXml(doc, "/adf/prospect/customer/comments/call/duration");
 			if (SwitchForTrac) cust.callDuration = GetValueFromXml(doc, "/adf/prospect/call/duration");
-			// GetValueFromXml returns "" rather than null for a missing node, so this test never
-			// sets the status.
-			if (cust.callDuration == null) cust.parseStatus = "InitialCall";
+			// GetValueFromXml returns "" rather than null for a missing node.
+			if (cust.callDuration == "") cust.parseStatus = "InitialCall";
 			if ( mDebug ) Console.WriteLine("Call Duration:" + cust.callDuration);
 			cust.callURL = GetValueFromXml(doc, "/adf/prospect/customer/comments/call/profileURL");
 			if (SwitchForWho) cust.callURL = GetValueFromXml(doc, "/adf/prospect/customer/comments/call/recordingUrl");
