@@ -34,7 +34,7 @@ namespace GalmeLix
 				if(connectionKey == null)
 					throw new ArgumentException("Cannot find Connection Strings Registry Key");
 
-				_connString = connectionKey.GetValue(_connType.ToString()).ToString();
+				_connString = connectionKey.GetValue(_connType.ToString()) as string;
 				if(_connString == null || _connString == "")
 					throw new ArgumentException("Invalid or Missing Connection String:" + _connType);
 			}
