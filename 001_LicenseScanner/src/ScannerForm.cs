@@ -16,6 +16,8 @@ namespace LicenseScanner
 	using LicenseScanner;
 	using LicenseScanner.TalleZa;
 	using LicenseScanner.Controls;
+	using LicenseScanner.Data;
+	using LicenseScannerStub;
 	using SCANWLib;
 
 	public class ScannerForm : System.Windows.Forms.Form
@@ -398,11 +400,13 @@ namespace LicenseScanner
 			// 
 			this.menuContextCalibrate.Index = 0;
 			this.menuContextCalibrate.Text = "&Calibrate";
+			this.menuContextCalibrate.Click += new System.EventHandler(this.menuContextCalibrate_Click);
 			// 
 			// menuContextClean
 			// 
 			this.menuContextClean.Index = 1;
 			this.menuContextClean.Text = "C&lean";
+			this.menuContextClean.Click += new System.EventHandler(this.menuContextClean_Click);
 			// 
 			// menuItem3
 			// 

@@ -10,10 +10,15 @@ namespace LicenseScanner.Data
 		public int TitleId
 		{
 			get { return _titleId; }
+			set { _titleId = value; }
 		}
 		public string Description
 		{
 			get { return _description; }
+			set { _description = value; }
+		}
+		private Title()
+		{
 		}
 		public Title( int TitleId, string Description )
 		{

@@ -99,4 +99,43 @@ namespace LicenseScanner.TalleZa
 
     [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
     public delegate void ValidateLoginCompletedEventHandler(object sender, ValidateLoginCompletedEventArgs e);
+
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class BuildFullNameCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private BuildFullNameCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class BuildNickNameCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private BuildNickNameCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class CheckForMatchesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private CheckForMatchesCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class CheckForMatchesWithEmailCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private CheckForMatchesWithEmailCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class DecodeVINCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private DecodeVINCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetDealerOptionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetDealerOptionCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetDeskManagersCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetDeskManagersCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetLicenseScanDocumentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetLicenseScanDocumentCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetLocationsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetLocationsCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetMakesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetMakesCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetModelsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetModelsCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetSalespeopleCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetSalespeopleCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetStatesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetStatesCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class GetTitlesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private GetTitlesCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class PingCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private PingCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class SearchForStockNumberCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private SearchForStockNumberCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class UploadLicensesByVINCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private UploadLicensesByVINCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class UploadLicensesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private UploadLicensesCompletedEventArgs() : base(null, false, null) { } }
+    [System.CodeDom.Compiler.GeneratedCode("System.Web.Services", "2.0.50727.1378")]
+    public partial class ValidateLoginCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs { private ValidateLoginCompletedEventArgs() : base(null, false, null) { } }
 }

@@ -72,6 +72,7 @@ namespace LicenseScanner
 			}
 
 			ProcessStartInfo info = new ProcessStartInfo(regsvr32.FullName,"scanw.dll"); 
+			Process.Start(info);
 
 		}
 
