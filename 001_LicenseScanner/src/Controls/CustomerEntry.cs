@@ -485,7 +485,6 @@ namespace LicenseScanner.Controls
 			// 
 			// CustomerEntry
 			// 
-			this.AcceptButton = this.buttonSave;
 			this.ClientSize = new System.Drawing.Size(720, 324);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.label2);
