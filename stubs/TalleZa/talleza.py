@@ -48,10 +48,6 @@ def staff(args, role):
 	return items('SalesPerson', ('EmployeeId', 'Name'), [(e['id'], e['name']) for e in dealer(args).get('employees', []) if e[role]])
 
 
-def upload(args):
-	return append('customers.jsonl', args)
-
-
 makes = dict((m[0], m[1]) for m in data['makes'])
 METHODS = {
 	'ValidateLogin': employee,
@@ -63,7 +59,7 @@ METHODS = {
 	'GetDeskManagers': lambda a: staff(a, 'deskManager'),
 	'GetLocations': lambda a: items('Location', ('Id', 'Name'), [(l['id'], l['name']) for l in dealer(a).get('locations', [])]),
 	'GetDealerOption': lambda a: escape(dealer(a).get('options', {}).get(a.get('option'), '')),
-	'UploadLicenses': upload,
+	'UploadLicenses': lambda a: append('customers.jsonl', a),
 }
 
 
