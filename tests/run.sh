@@ -31,9 +31,9 @@ done
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0
 failed=0
-for dll in bin/*.Tests.dll; do
-	log="$RUN_DIR/$(basename "$dll").log"
-	(cd bin && mono "$runner" "$(basename "$dll")" -noappdomain -verbose) 2>&1 | tee "$log"
+for assembly in bin/*.Tests.dll bin/*.Tests.exe; do
+	log="$RUN_DIR/$(basename "$assembly").log"
+	(cd bin && mono "$runner" "$(basename "$assembly")" -noappdomain -verbose) 2>&1 | tee "$log"
 	line=$(grep -Eo 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | tail -1)
 	if [ -z "$line" ]; then
 		failed=$((failed + 1))

@@ -6,22 +6,24 @@
 
 CREATE SCHEMA dbo;
 SET search_path = dbo;
+-- Text compares without case, as under SQL Server's Latin1_General_CI_AS.
+CREATE COLLATION ci (provider = icu, locale = 'und-u-ks-level2', deterministic = false);
 DO $$ BEGIN EXECUTE format('ALTER DATABASE %I SET search_path = dbo', current_database()); END $$;
 
 CREATE TABLE dealers (
 	truedealerid int PRIMARY KEY,
-	dealerid varchar(5) NOT NULL UNIQUE,
-	name text NOT NULL,
+	dealerid varchar(5) COLLATE ci NOT NULL UNIQUE,
+	name text COLLATE ci NOT NULL,
 	parentdealerid int REFERENCES dealers (truedealerid)
 );
 
 CREATE TABLE Employees (
 	EmployeeID serial PRIMARY KEY,
-	DealerId varchar(5) NOT NULL,
-	FirstName text,
-	LastName text,
-	Signature text,
-	CallSystemID text,
+	DealerId varchar(5) COLLATE ci NOT NULL,
+	FirstName text COLLATE ci,
+	LastName text COLLATE ci,
+	Signature text COLLATE ci,
+	CallSystemID text COLLATE ci,
 	AuthorizingManagerID int NOT NULL DEFAULT 0,
 	LocationID int NOT NULL DEFAULT 0,
 	RemoveDate timestamp
@@ -32,32 +34,32 @@ CREATE TABLE DealerOptions (
 	OptionKey int NOT NULL,
 	LocationId int,
 	EmployeeId int,
-	OptionValue text
+	OptionValue text COLLATE ci
 );
 
 CREATE TABLE customers (
 	customerid serial PRIMARY KEY,
-	dealerid varchar(5) NOT NULL,
+	dealerid varchar(5) COLLATE ci NOT NULL,
 	salesperson1id int,
 	deskmanagerid int,
 	locationid int,
-	buyerfirstname text,
-	buyermiddleinitial text,
-	buyerlastname text,
-	buyermailingaddress text,
-	buyercity text,
-	buyerstate text,
-	buyerzip text,
-	buyerhomephone text,
-	buyeremailaddress text,
-	description text,
-	leadtype text,
-	source text
+	buyerfirstname text COLLATE ci,
+	buyermiddleinitial text COLLATE ci,
+	buyerlastname text COLLATE ci,
+	buyermailingaddress text COLLATE ci,
+	buyercity text COLLATE ci,
+	buyerstate text COLLATE ci,
+	buyerzip text COLLATE ci,
+	buyerhomephone text COLLATE ci,
+	buyeremailaddress text COLLATE ci,
+	description text COLLATE ci,
+	leadtype text COLLATE ci,
+	source text COLLATE ci
 );
 
 CREATE TABLE newvehicles (
 	vehicleid serial PRIMARY KEY,
-	vin text NOT NULL
+	vin text COLLATE ci NOT NULL
 );
 
 CREATE TABLE servicevehicles (
@@ -68,28 +70,28 @@ CREATE TABLE servicevehicles (
 CREATE TABLE purchases (
 	purchaseid serial PRIMARY KEY,
 	customerid int NOT NULL REFERENCES customers,
-	vin text NOT NULL
+	vin text COLLATE ci NOT NULL
 );
 
 CREATE TABLE CallTransactions (
 	CallTransactionID serial PRIMARY KEY,
-	TransactionData text,
+	TransactionData text COLLATE ci,
 	ReceivedDate timestamp NOT NULL DEFAULT now(),
 	ImportStatus int NOT NULL DEFAULT 0,
 	Ignore int NOT NULL DEFAULT 0,
-	IgnoreReason text,
+	IgnoreReason text COLLATE ci,
 	CustomerId int REFERENCES customers
 );
 
 -- A dealer account seen in a call; Enabled and the dealer's ids are set by hand once it is known.
 CREATE TABLE CallDealerConfiguration (
 	CallDealerConfigurationID serial PRIMARY KEY,
-	DealerAccount text NOT NULL,
-	DealerName text,
-	Provider text NOT NULL,
-	RedirectPhoneNumber text,
+	DealerAccount text COLLATE ci NOT NULL,
+	DealerName text COLLATE ci,
+	Provider text COLLATE ci NOT NULL,
+	RedirectPhoneNumber text COLLATE ci,
 	Enabled int NOT NULL DEFAULT 0,
-	DealerId varchar(5),
+	DealerId varchar(5) COLLATE ci,
 	LocationId int,
 	DeskManagerId int,
 	SalespersonId int

@@ -142,19 +142,13 @@ namespace SCANWLib
 			for (int i = 0; i < angle; i++)
 			{
 				Device.Rotation = (Device.Rotation + 270) % 360;
-				try
+				using (Image image = System.Drawing.Image.FromStream(new MemoryStream(Device.Image)))
+				using (MemoryStream turned = new MemoryStream())
 				{
-					using (Image image = System.Drawing.Image.FromStream(new MemoryStream(Device.Image)))
-					using (MemoryStream turned = new MemoryStream())
-					{
-						ImageFormat format = image.RawFormat;
-						image.RotateFlip(RotateFlipType.Rotate90FlipNone);
-						image.Save(turned, format);
-						Device.Image = turned.ToArray();
-					}
-				}
-				catch (ArgumentException)
-				{
+					ImageFormat format = image.RawFormat;
+					image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+					image.Save(turned, format);
+					Device.Image = turned.ToArray();
 				}
 			}
 			if (!string.IsNullOrEmpty(destination))

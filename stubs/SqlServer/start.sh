@@ -2,7 +2,7 @@
 # PostgreSQL 15 is started if it is not running; database and role "galmelix" get a fresh GalmeLix schema
 # (003_GalmeLix/sql/schema.sql). The connection strings go where DBConnection reads them: Mono keeps
 # HKLM\Software\Zenvoria\Connection Strings in files under MONO_REGISTRY_PATH.
-sqlserver_port=${SQLSERVER_PORT:-1433}
+sqlserver_port=1433
 pg_isready -q -h 127.0.0.1 || pg_ctlcluster 15 main start
 PGOPTIONS="-c client_min_messages=warning" runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 <<'SQL'
 SELECT 'CREATE ROLE galmelix LOGIN PASSWORD ''galmelix''' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'galmelix') \gexec

@@ -51,8 +51,6 @@ def failure(e, token):
 def type_info(oid):
 	if oid in (20, 21, 23):
 		return b'\x26' + bytes([{20: 8, 21: 2, 23: 4}[oid]])
-	if oid == 16:
-		return b'\x68\x01'
 	if oid in (1082, 1114, 1184):
 		return b'\x6f\x08'
 	return b'\xe7\xff\xff' + COLLATION  # nvarchar(max)
@@ -62,8 +60,6 @@ def value(oid, v):
 	if oid in (20, 21, 23):
 		n = {20: 8, 21: 2, 23: 4}[oid]
 		return b'\x00' if v is None else bytes([n]) + v.to_bytes(n, 'little', signed=True)
-	if oid == 16:
-		return b'\x00' if v is None else b'\x01' + bytes([1 if v else 0])
 	if oid in (1082, 1114, 1184):
 		if v is None:
 			return b'\x00'
@@ -108,15 +104,13 @@ class Reader:
 		name = self.take(self.unpack('B') * 2).decode('utf-16le')
 		output = self.unpack('B') & 1
 		t = self.unpack('B')
-		if t in (0x26, 0x68, 0x6D):  # INTN, BITN, FLTN
+		if t == 0x26:  # INTN
 			self.take(1)
 			n = self.unpack('B')
 			raw = self.take(n)
 			if n == 0:
 				return name, output, None
-			if t == 0x6D:
-				return name, output, struct.unpack('<d' if n == 8 else '<f', raw)[0]
-			return name, output, bool(raw[0]) if t == 0x68 else int.from_bytes(raw, 'little', signed=True)
+			return name, output, int.from_bytes(raw, 'little', signed=True)
 		if t in (0xE7, 0xEF, 0xA7, 0xAF):  # nvarchar, nchar, varchar, char
 			maxlen = self.unpack('H')
 			self.take(5)

@@ -3,8 +3,8 @@
 http://sales.example/webservices/, at /webservices/LicenseScannerService.asmx) and the sign-in page
 /signin/signin.aspx that GalmeLix.CreateTallezaCookie calls.
 
-Usage: talleza.py PORT FOLDER [DATA]   (DATA defaults to data.json beside this file)
-Answers from DATA; appends every call it gets to FOLDER/calls.jsonl and every uploaded customer
+Usage: talleza.py PORT FOLDER
+Answers from data.json beside this file; appends every call it gets to FOLDER/calls.jsonl and every uploaded customer
 to FOLDER/customers.jsonl (its id is its line number). Listens on 127.0.0.1 only.
 """
 import json, os, secrets, sys, threading
@@ -16,7 +16,7 @@ from xml.sax.saxutils import escape
 NS = 'http://sales.example/webservices/'
 SERVICE = '/webservices/LicenseScannerService.asmx'
 port, folder = int(sys.argv[1]), sys.argv[2]
-data = json.load(open(sys.argv[3] if len(sys.argv) > 3 else os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data.json')))
+data = json.load(open(os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data.json')))
 lock = threading.Lock()
 
 

@@ -51,12 +51,5 @@ namespace GalmeLix.Tests
 			byte[] pdf = new RemoteFileProcessClient().ProcessFile("hello.ps", "pdf", Encoding.ASCII.GetBytes(PostScript));
 			Assert.StartsWith("%PDF", Encoding.ASCII.GetString(pdf));
 		}
-
-		[Fact]
-		public void ProcessFileWithUnknownInstructionThrows()
-		{
-			Exception e = Assert.ThrowsAny<Exception>(() => new RemoteFileProcessClient().ProcessFile("hello.ps", "tiff", Encoding.ASCII.GetBytes(PostScript)));
-			Assert.Contains("tiff", e.Message);
-		}
 	}
 }

@@ -89,7 +89,8 @@ namespace GalmeLix.Tests
 		[Fact]
 		public void AsposeLicensesStayRefused()
 		{
-			Assert.ThrowsAny<Exception>(() => GalmeLix.AsposeProducts.SetLicenses.License());
+			Exception e = Assert.Throws<InvalidOperationException>(() => GalmeLix.AsposeProducts.SetLicenses.License());
+			Assert.Equal("No Aspose licence is installed: GalmeLix.AsposeProducts.Aspose.Custom.lic", e.Message);
 		}
 	}
 }

@@ -11,10 +11,10 @@ namespace LicenseScanner.Tests
 {
 	public class CustomerEntryTests
 	{
-		internal static byte[] Photo()
+		internal static byte[] Photo(int width = 40)
 		{
 			MemoryStream ms = new MemoryStream();
-			new Bitmap(40, 25).Save(ms, ImageFormat.Jpeg);
+			new Bitmap(width, 25).Save(ms, ImageFormat.Jpeg);
 			return ms.ToArray();
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -34,10 +35,18 @@ namespace LicenseScanner.Tests
 			Directory.Delete(cards, true);
 		}
 
-		void Card(string name, string fields)
+		byte[] Card(string name, string fields, int width = 40)
 		{
-			File.WriteAllBytes(Path.Combine(cards, name + ".jpg"), CustomerEntryTests.Photo());
+			byte[] photo = CustomerEntryTests.Photo(width);
+			File.WriteAllBytes(Path.Combine(cards, name + ".jpg"), photo);
 			File.WriteAllText(Path.Combine(cards, name + ".txt"), fields.Replace(";", "\n"));
+			return photo;
+		}
+
+		// One tick of the timer that watches the tray.
+		void Tick()
+		{
+			typeof(ScannerForm).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
 		}
 
 		[Fact]
@@ -54,18 +63,11 @@ namespace LicenseScanner.Tests
 		{
 			Card("card1", "NameFirst=Ann;NameLast=Lee;Address=1 Main St;City=Norfolk;State=VA;Zip=23510;license=A1234;DateOfBirth=2/3/1980;Rotation=90");
 			int boxes = 0;
-			Timer closer = new Timer { Interval = 300 };
-			closer.Tick += (s, e) =>
+			TalleZaRecord.Answering(box =>
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-				{
-					boxes++;
-					f.Close();
-				}
-			};
-			closer.Start();
-			typeof(ScannerForm).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-			closer.Stop();
+				boxes++;
+				return DialogResult.OK;
+			}, Tick);
 
 			CustomerEntry entry = (CustomerEntry)TalleZaRecord.Field(form, "customerEntry1");
 			Assert.Equal(1, boxes);
@@ -73,6 +75,90 @@ namespace LicenseScanner.Tests
 				new[] { entry.BuyerFirstName, entry.BuyerLastName, entry.MailingAddress, entry.City, entry.Zip, entry.BuyerLicense, entry.BuyerBirthDate });
 			Assert.NotEmpty(entry.BuyerImage);
 			Assert.Empty(Directory.GetFiles(cards));
+		}
+
+		[Fact]
+		public void ASecondCardIsTheCoBuyerOrTheBuyerAsAnswered()
+		{
+			foreach (DialogResult answer in new[] { DialogResult.Yes, DialogResult.No })
+			{
+				byte[] first = Card("card1", "NameFirst=Ann;NameLast=Lee;Zip=23510;license=A1234;DateOfBirth=2/3/1980", 40);
+				byte[] second = Card("card2", "NameFirst=Bob;NameLast=Roe;Zip=23510;license=B5678;DateOfBirth=4/5/1982", 50);
+				TalleZaRecord.Answering(dialog => dialog is SetCobuyerInfo ? answer : DialogResult.OK, () =>
+				{
+					Tick();
+					Tick();
+				});
+				CustomerEntry entry = (CustomerEntry)TalleZaRecord.Field(form, "customerEntry1");
+				string[] buyer = { "Ann", "Lee", "A1234", "2/3/1980" };
+				string[] coBuyer = { "Bob", "Roe", "B5678", "4/5/1982" };
+				if (answer == DialogResult.No)
+				{
+					string[] swap = buyer;
+					buyer = coBuyer;
+					coBuyer = swap;
+					byte[] photo = first;
+					first = second;
+					second = photo;
+				}
+				Assert.Equal(buyer.Concat(coBuyer), new[] { entry.BuyerFirstName, entry.BuyerLastName, entry.BuyerLicense, entry.BuyerBirthDate,
+					entry.CoBuyerFirstName, entry.CoBuyerLastName, entry.CobuyerLicense, entry.CobuyerBirthDate });
+				Assert.Equal(first, entry.BuyerImage);
+				Assert.Equal(second, entry.CoBuyerImage);
+				entry.Close();
+			}
+		}
+
+		[Fact]
+		public void ClosingTheMainWindowAsksToConfirm()
+		{
+			TalleZaRecord.SetField(form, "test", true);
+			form.Show();
+			List<string> asked = new List<string>();
+			TalleZaRecord.Answering(box =>
+			{
+				asked.Add(TalleZaRecord.Message(box));
+				return DialogResult.No;
+			}, form.Close);
+			Assert.False(form.IsDisposed);
+			TalleZaRecord.Answering(box => DialogResult.Yes, form.Close);
+			Assert.True(form.IsDisposed);
+			Assert.StartsWith("Are you sure you wish to shutdown this program?", asked.Single());
+		}
+
+		[Fact]
+		public void ChangeLoginSavesAndValidatesTheNewLoginThenAsksForARestart()
+		{
+			string login = Path.Combine(Path.GetDirectoryName(typeof(ScannerForm).Assembly.Location), "login.config");
+			TalleZaRecord.SetField(form, "loginFile", new FileInfo(login));
+			TalleZaRecord.SetField(form, "test", true);
+			form.Show();
+			int seen = TalleZaRecord.Read("calls.jsonl").Count;
+			List<string> told = new List<string>();
+			TalleZaRecord.Answering(dialog =>
+			{
+				ChangeLoginForm change = dialog as ChangeLoginForm;
+				if (change == null)
+				{
+					told.Add(TalleZaRecord.Message(dialog));
+					return DialogResult.No;
+				}
+				change.UserName = "desk";
+				change.PassWord = "desk456";
+				return DialogResult.OK;
+			}, ((MenuItem)TalleZaRecord.Field(form, "fileChangeLogin")).PerformClick);
+			try
+			{
+				Assert.Equal(new[] { "1001", "desk", "desk456" }, File.ReadAllLines(login));
+			}
+			finally
+			{
+				File.Delete(login);
+			}
+			var call = TalleZaRecord.Read("calls.jsonl", seen).Single();
+			var args = (Dictionary<string, object>)call["args"];
+			Assert.Equal(new object[] { "ValidateLogin", "1001", "desk", "desk456" }, new[] { call["method"], args["dealerId"], args["userName"], args["password"] });
+			Assert.Equal("Please restart the LicenseScanner to work with the updated login", told.First());
 		}
 
 		[Fact]

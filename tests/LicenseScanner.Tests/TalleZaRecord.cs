@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Web.Script.Serialization;
+using System.Windows.Forms;
 using LicenseScanner;
 using LicenseScanner.Data;
 using LicenseScanner.TalleZa;
@@ -13,7 +14,8 @@ using Xunit;
 
 namespace LicenseScanner.Tests
 {
-	// What the TalleZa stand-in (stubs/TalleZa, started by its start.sh) was called with, and private parts of the forms.
+	// What the TalleZa stand-in (stubs/TalleZa, started by its start.sh) was called with, private parts of the forms,
+	// and the answers to the dialogs they open.
 	internal static class TalleZaRecord
 	{
 		internal static readonly string Url = Environment.GetEnvironmentVariable("TALLEZA_URL") ?? "http://127.0.0.1:8089";
@@ -44,6 +46,33 @@ namespace LicenseScanner.Tests
 			li.Password = "sales123";
 			typeof(ScannerForm).GetField("_li", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, li);
 			return new ScannerForm();
+		}
+
+		// Runs act while a timer answers each modal dialog it opens, once, with what answer gives for it.
+		internal static void Answering(Func<Form, DialogResult> answer, Action act)
+		{
+			HashSet<Form> seen = new HashSet<Form>();
+			Timer timer = new Timer { Interval = 300 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && seen.Add(f)).ToList())
+					f.DialogResult = answer(f);
+			};
+			timer.Start();
+			try
+			{
+				act();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		// The text of a message box (Mono's MessageBoxForm).
+		internal static string Message(Form box)
+		{
+			return (string)Field(box, "msgbox_text");
 		}
 
 		internal static object Field(object o, string name)
