@@ -62,12 +62,7 @@ namespace LicenseScanner.Tests
 		public void ScanningATurnedCardFillsTheCustomerEntry()
 		{
 			Card("card1", "NameFirst=Ann;NameLast=Lee;Address=1 Main St;City=Norfolk;State=VA;Zip=23510;license=A1234;DateOfBirth=2/3/1980;Rotation=90");
-			int boxes = 0;
-			TalleZaRecord.Answering(box =>
-			{
-				boxes++;
-				return DialogResult.OK;
-			}, Tick);
+			int boxes = TalleZaRecord.Answering(box => DialogResult.OK, Tick).Count;
 
 			CustomerEntry entry = (CustomerEntry)TalleZaRecord.Field(form, "customerEntry1");
 			Assert.Equal(1, boxes);
@@ -90,21 +85,13 @@ namespace LicenseScanner.Tests
 					Tick();
 				});
 				CustomerEntry entry = (CustomerEntry)TalleZaRecord.Field(form, "customerEntry1");
-				string[] buyer = { "Ann", "Lee", "A1234", "2/3/1980" };
-				string[] coBuyer = { "Bob", "Roe", "B5678", "4/5/1982" };
-				if (answer == DialogResult.No)
-				{
-					string[] swap = buyer;
-					buyer = coBuyer;
-					coBuyer = swap;
-					byte[] photo = first;
-					first = second;
-					second = photo;
-				}
-				Assert.Equal(buyer.Concat(coBuyer), new[] { entry.BuyerFirstName, entry.BuyerLastName, entry.BuyerLicense, entry.BuyerBirthDate,
+				string[] ann = { "Ann", "Lee", "A1234", "2/3/1980" };
+				string[] bob = { "Bob", "Roe", "B5678", "4/5/1982" };
+				bool secondIsCoBuyer = answer == DialogResult.Yes;
+				Assert.Equal(secondIsCoBuyer ? ann.Concat(bob) : bob.Concat(ann), new[] { entry.BuyerFirstName, entry.BuyerLastName, entry.BuyerLicense, entry.BuyerBirthDate,
 					entry.CoBuyerFirstName, entry.CoBuyerLastName, entry.CobuyerLicense, entry.CobuyerBirthDate });
-				Assert.Equal(first, entry.BuyerImage);
-				Assert.Equal(second, entry.CoBuyerImage);
+				Assert.Equal(secondIsCoBuyer ? first : second, entry.BuyerImage);
+				Assert.Equal(secondIsCoBuyer ? second : first, entry.CoBuyerImage);
 				entry.Close();
 			}
 		}
@@ -114,12 +101,7 @@ namespace LicenseScanner.Tests
 		{
 			TalleZaRecord.SetField(form, "test", true);
 			form.Show();
-			List<string> asked = new List<string>();
-			TalleZaRecord.Answering(box =>
-			{
-				asked.Add(TalleZaRecord.Message(box));
-				return DialogResult.No;
-			}, form.Close);
+			List<string> asked = TalleZaRecord.Answering(box => DialogResult.No, form.Close);
 			Assert.False(form.IsDisposed);
 			TalleZaRecord.Answering(box => DialogResult.Yes, form.Close);
 			Assert.True(form.IsDisposed);
@@ -134,15 +116,11 @@ namespace LicenseScanner.Tests
 			TalleZaRecord.SetField(form, "test", true);
 			form.Show();
 			int seen = TalleZaRecord.Read("calls.jsonl").Count;
-			List<string> told = new List<string>();
-			TalleZaRecord.Answering(dialog =>
+			List<string> told = TalleZaRecord.Answering(dialog =>
 			{
 				ChangeLoginForm change = dialog as ChangeLoginForm;
 				if (change == null)
-				{
-					told.Add(TalleZaRecord.Message(dialog));
 					return DialogResult.No;
-				}
 				change.UserName = "desk";
 				change.PassWord = "desk456";
 				return DialogResult.OK;

@@ -33,7 +33,7 @@ namespace LicenseScanner.Tests
 		{
 			TalleZaRecord.Answering(box =>
 			{
-				Console.WriteLine(TalleZaRecord.Message(box));
+				Console.WriteLine(TalleZaRecord.Field(box, "msgbox_text"));
 				return DialogResult.OK;
 			}, () => typeof(StubForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
 		}
@@ -84,16 +84,12 @@ namespace LicenseScanner.Tests
 		[Fact]
 		public void InstallThenCommitTellWhatThisMachineLacks()
 		{
-			List<string> shown = new List<string>();
+			List<string> shown;
 			string cwd = Environment.CurrentDirectory;
 			Environment.CurrentDirectory = "/";
 			try
 			{
-				TalleZaRecord.Answering(box =>
-				{
-					shown.Add(TalleZaRecord.Message(box));
-					return DialogResult.OK;
-				}, () => AppDomain.CurrentDomain.ExecuteAssembly("/usr/lib/mono/4.5/installutil.exe", new[] { Path.Combine(bin, "LicenseScannerStub.exe").Substring(1) }));
+				shown = TalleZaRecord.Answering(box => DialogResult.OK, () => AppDomain.CurrentDomain.ExecuteAssembly("/usr/lib/mono/4.5/installutil.exe", new[] { Path.Combine(bin, "LicenseScannerStub.exe").Substring(1) }));
 			}
 			finally
 			{

@@ -48,15 +48,21 @@ namespace LicenseScanner.Tests
 			return new ScannerForm();
 		}
 
-		// Runs act while a timer answers each modal dialog it opens, once, with what answer gives for it.
-		internal static void Answering(Func<Form, DialogResult> answer, Action act)
+		// Runs act while a timer answers each modal dialog it opens, once, with what answer gives for it;
+		// returns the texts of the message boxes (Mono's MessageBoxForm) among them, in order.
+		internal static List<string> Answering(Func<Form, DialogResult> answer, Action act)
 		{
 			HashSet<Form> seen = new HashSet<Form>();
+			List<string> messages = new List<string>();
 			Timer timer = new Timer { Interval = 300 };
 			timer.Tick += (s, e) =>
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && seen.Add(f)).ToList())
+				{
+					if (f.GetType().Name == "MessageBoxForm")
+						messages.Add((string)Field(f, "msgbox_text"));
 					f.DialogResult = answer(f);
+				}
 			};
 			timer.Start();
 			try
@@ -67,12 +73,7 @@ namespace LicenseScanner.Tests
 			{
 				timer.Dispose();
 			}
-		}
-
-		// The text of a message box (Mono's MessageBoxForm).
-		internal static string Message(Form box)
-		{
-			return (string)Field(box, "msgbox_text");
+			return messages;
 		}
 
 		internal static object Field(object o, string name)
