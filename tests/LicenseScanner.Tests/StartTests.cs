@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using LicenseScannerStub;
@@ -77,6 +80,36 @@ namespace LicenseScanner.Tests
 				if (!p.HasExited)
 					p.Kill();
 				File.Delete(login);
+			}
+		}
+
+		// The launcher's FileHandler, against a server that sends its answer in chunks, with no length.
+		[Fact]
+		public void DownloadFileSavesAChunkedAnswer()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+			free.Stop();
+			HttpListener server = new HttpListener();
+			server.Prefixes.Add(url);
+			server.Start();
+			string to = Path.GetTempFileName();
+			try
+			{
+				var download = System.Threading.Tasks.Task.Run(() => new FileHandler().DownloadFile(url + "LicenseScannerUpdateNL.zip", to));
+				HttpListenerResponse answer = server.GetContext().Response;
+				answer.SendChunked = true;
+				byte[] body = Encoding.ASCII.GetBytes("new version");
+				answer.OutputStream.Write(body, 0, body.Length);
+				answer.Close();
+				Assert.True(download.Result);
+				Assert.Equal("new version", File.ReadAllText(to));
+			}
+			finally
+			{
+				server.Close();
+				File.Delete(to);
 			}
 		}
 

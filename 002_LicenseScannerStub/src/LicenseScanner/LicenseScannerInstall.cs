@@ -97,7 +97,8 @@ namespace LicenseScanner
 				/* by default the directory does not inherit the security from C:\Program Files
 				 * so the user does not have permission to update or delete files from it which we need
 				 * to do for Silent Updates. We need to give permissions by executing the command
-				 * cacls "C:\Program files\Zenvoria\License XML Files" /T /E /G Users:F
+				 * cacls "C:\Program files\Zenvoria\License XML Files" /T /E /G Users:C
+				 * (change: read, write and delete; full control would also let users rewrite the permissions)
 				 */
 
 				try
@@ -107,7 +108,7 @@ namespace LicenseScanner
 					ProcessStartInfo psi = new ProcessStartInfo(fi1.FullName);
 
 					// Normalize License directory
-                    psi.Arguments = string.Format("\"{0}\" /T /E /G Users:F",fi.Directory.FullName);
+                    psi.Arguments = string.Format("\"{0}\" /T /E /G Users:C",fi.Directory.FullName);
 					psi.CreateNoWindow=true;
 					psi.UseShellExecute=true;
 					psi.WindowStyle=ProcessWindowStyle.Hidden;

@@ -63,27 +63,30 @@ namespace LicenseScannerStub
             {
                 // Create a new webrequest object using the url parameter                
                 HttpWebRequest wreq = System.Net.WebRequest.Create(@from) as System.Net.HttpWebRequest;
-                HttpWebResponse wresp = wreq.GetResponse() as System.Net.HttpWebResponse;
-                byte[] buffer = new byte[1000];
-                int byteCnt = 0;
-                int byteTotal = 0;
-                MemoryStream memstream = new MemoryStream();
-
-                if (wresp.ContentLength > 0)
+                using (HttpWebResponse wresp = wreq.GetResponse() as System.Net.HttpWebResponse)
                 {
-                    // Download file in chunks
-                    while ((byteCnt = wresp.GetResponseStream().Read(buffer, 0, buffer.Length)) != 0)
-                    {
-                        byteTotal = byteTotal + byteCnt;
-                        memstream.Write(buffer, 0, byteCnt);
-                    }
-                }
-                FileStream fs = new FileStream(to, FileMode.Create);
+                    byte[] buffer = new byte[1000];
+                    int byteCnt = 0;
+                    int byteTotal = 0;
+                    MemoryStream memstream = new MemoryStream();
 
-                buffer = memstream.ToArray();
-                fs.Write(buffer, 0, buffer.Length);
-                fs.Close();
-                return true;
+                    // -1 is an answer of unknown length, as a chunked one
+                    if (wresp.ContentLength != 0)
+                    {
+                        // Download file in chunks
+                        while ((byteCnt = wresp.GetResponseStream().Read(buffer, 0, buffer.Length)) != 0)
+                        {
+                            byteTotal = byteTotal + byteCnt;
+                            memstream.Write(buffer, 0, byteCnt);
+                        }
+                    }
+                    using (FileStream fs = new FileStream(to, FileMode.Create))
+                    {
+                        buffer = memstream.ToArray();
+                        fs.Write(buffer, 0, buffer.Length);
+                    }
+                    return true;
+                }
             }
             catch (Exception)
             {
