@@ -530,7 +530,9 @@ namespace LicenseScanner
 
 		private void timer1_Tick(object sender, EventArgs e)
 		{
-			// make sure that we are not trying to do this in another thread
+			// make sure that we are not trying to do this in another thread; the timer waits while a card is
+			// handled, as the message boxes on the way would let it tick again on this thread
+			timer1.Enabled = false;
 			try
 			{
 				lock( this )
@@ -549,7 +551,7 @@ namespace LicenseScanner
 							pf.Show();
 							pf.ProgressBarValue = 0;
 							extractData( pf );
-							pf.Hide();
+							pf.Close();
 							pf = null;
 						}
 					}
@@ -557,9 +559,14 @@ namespace LicenseScanner
 			}
 			catch( Exception ex )
 			{
+				if( pf != null )
+					pf.Close();
 				MessageBox.Show( "EX:" + ex );
 			}
-
+			finally
+			{
+				timer1.Enabled = true;
+			}
 		}
 
 		private void calibrateScanner()
@@ -597,7 +604,7 @@ namespace LicenseScanner
 				int detectCode = mSDK_IDData.AutoDetectState( imgPath );
 				pf.Label2Text = "Processing Card";
 				pf.ProgressBarValue = 3 * i + 2;
-				int procResult = mSDK_IDData.ProcState( imageName, detectCode );
+				int procResult = mSDK_IDData.ProcState( imgPath, detectCode );
 				if( procResult == -2 )
 				{
 					// If it cannot process the card, rotate the card and try again.
@@ -830,23 +837,26 @@ namespace LicenseScanner
 				try
 				{
 					HttpWebRequest Request = WebRequest.Create(from) as HttpWebRequest;
-					HttpWebResponse Response = Request.GetResponse() as HttpWebResponse;
-					byte[] bArr = new byte[1000];
-					int iSize = 0,iFinishSize = 0;
-					MemoryStream ms = new MemoryStream();
-					if (Response.ContentLength > 0)
+					using (HttpWebResponse Response = Request.GetResponse() as HttpWebResponse)
 					{
-						while ((iSize = Response.GetResponseStream().Read(bArr, 0, bArr.Length)) != 0)
+						byte[] bArr = new byte[1000];
+						int iSize = 0,iFinishSize = 0;
+						MemoryStream ms = new MemoryStream();
+						// -1 is an answer of unknown length, as a chunked one
+						if (Response.ContentLength != 0)
 						{
-							iFinishSize += iSize;
-							ms.Write(bArr, 0, iSize);                    
+							while ((iSize = Response.GetResponseStream().Read(bArr, 0, bArr.Length)) != 0)
+							{
+								iFinishSize += iSize;
+								ms.Write(bArr, 0, iSize);                    
+							}
 						}
+						FileStream fs = new FileStream(to, FileMode.Create);
+						bArr = ms.ToArray();
+						fs.Write(bArr, 0, bArr.Length);
+						fs.Close();
+						return true;
 					}
-					FileStream fs = new FileStream(to, FileMode.Create);
-					bArr = ms.ToArray();
-					fs.Write(bArr, 0, bArr.Length);
-					fs.Close();
-					return true;
 				}
 				catch(Exception)
 				{

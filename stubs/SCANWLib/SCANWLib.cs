@@ -114,8 +114,11 @@ namespace SCANWLib
 			return 1 + (state ?? "").ToUpperInvariant().Sum(c => (int)c);
 		}
 
-		public int ProcState(string imageName, int stateCode)
+		// Processes the scanned image at imagePath: -1 when no file is there, -2 while the card stands turned.
+		public int ProcState(string imagePath, int stateCode)
 		{
+			if (!File.Exists(imagePath))
+				return -1;
 			return Device.Rotation == 0 ? 1 : -2;
 		}
 
