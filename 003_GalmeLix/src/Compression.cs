@@ -103,6 +103,7 @@ namespace GalmeLix
 			BinaryFormatter serializer = new BinaryFormatter();
 			MemoryStream baseStream = new MemoryStream();
 			serializer.Serialize(baseStream, obj);
+			baseStream.Position = 0;
 			return baseStream;
 		}
 	}

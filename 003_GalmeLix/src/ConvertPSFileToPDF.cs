@@ -38,7 +38,10 @@ namespace GalmeLix
 
 			Process p = Process.Start(psi);
 
+			// read what it writes, so a full pipe cannot stop it
+			p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
+			p.Close();
 
 		}
 	}

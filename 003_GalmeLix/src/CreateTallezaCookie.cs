@@ -14,15 +14,23 @@ namespace GalmeLix
 
 		public static CookieContainer CreateCookie(string Server, string DealerId, string Username, string Password)
 		{
-			string wrUrl = @"{0}/signin/signin.aspx?txtusername={1}&txtpassword={2}&txtdealerid={3}";
-			wrUrl = string.Format(wrUrl, Server, HttpUtility.UrlEncode(Username), HttpUtility.UrlEncode(Password), HttpUtility.UrlEncode(DealerId));
-			HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(wrUrl);
+			// The login is posted as a form, so the password is not part of the address.
+			string wrUrl = @"{0}/signin/signin.aspx";
+			string wrForm = string.Format("txtusername={0}&txtpassword={1}&txtdealerid={2}", HttpUtility.UrlEncode(Username), HttpUtility.UrlEncode(Password), HttpUtility.UrlEncode(DealerId));
+			HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(string.Format(wrUrl, Server));
+			Request.Method = "POST";
+			Request.ContentType = "application/x-www-form-urlencoded";
 
 			//new cookie container
 			CookieContainer myContainer = new CookieContainer();
 
 			// assign the cookie container
 			Request.CookieContainer = myContainer;
+
+			byte[] form = System.Text.Encoding.ASCII.GetBytes(wrForm);
+			Request.ContentLength = form.Length;
+			using (Stream RequestStream = Request.GetRequestStream())
+				RequestStream.Write(form, 0, form.Length);
 
 			HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
     

@@ -35,6 +35,7 @@ namespace GalmeLix
 					throw new ArgumentException("Cannot find Connection Strings Registry Key");
 
 				_connString = connectionKey.GetValue(_connType.ToString()) as string;
+				connectionKey.Close();
 				if(_connString == null || _connString == "")
 					throw new ArgumentException("Invalid or Missing Connection String:" + _connType);
 			}
@@ -97,7 +98,8 @@ namespace GalmeLix
 
 		public DBConnection(DBConnectionType RequestedType, string ConnectionString)
 		{
-			ConnType = RequestedType;
+			// the given string is used, so the registry is not read
+			_connType = RequestedType;
 			_connString = ConnectionString;
 		}
 

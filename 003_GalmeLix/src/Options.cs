@@ -21,8 +21,15 @@ namespace GalmeLix
 			MyCommand.Parameters.Add("@EmployeeID", EmployeeId == -1 ? System.DBNull.Value : (object)EmployeeId);
 
 			MyConn.Open();
-			string Value = MyCommand.ExecuteScalar() as string;
-			MyConn.Close();
+			string Value;
+			try
+			{
+				Value = MyCommand.ExecuteScalar() as string;
+			}
+			finally
+			{
+				MyConn.Close();
+			}
 
 			return Value;
 
@@ -97,8 +104,14 @@ namespace GalmeLix
 			MyCommand.Parameters.Add("@EmployeeId", EmployeeId == -1 ? System.DBNull.Value : (object)EmployeeId);
 			MyCommand.Parameters.Add("@LocationId",LocationId == -1 ? System.DBNull.Value : (object)LocationId);
 			
-			MyCommand.ExecuteNonQuery();
-			MyConn.Close();
+			try
+			{
+				MyCommand.ExecuteNonQuery();
+			}
+			finally
+			{
+				MyConn.Close();
+			}
 		}
 
 		public static void SetDealerOption(OptionDefinitions OptionKey, int DealerId, string Value)

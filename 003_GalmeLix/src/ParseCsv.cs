@@ -23,8 +23,8 @@ namespace GalmeLix
 		{
 			FileInfo origFile, tempFile;
 			origFile = new FileInfo(FileName);
-			// GetTempFileName creates an empty .tmp file; only the name is reused with the .csv
-			// extension, and that .tmp file is never deleted here.
+			// GetTempFileName creates an empty .tmp file; its name is reused with the .csv
+			// extension, and both files are deleted at the end.
 			string tempFileName = Path.GetTempFileName();
 			int i = tempFileName.LastIndexOf(".");
 			tempFileName = tempFileName.Substring(0,i) + ".csv";
@@ -38,28 +38,34 @@ namespace GalmeLix
 			//Create New Database Type Data Source
 			string connString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Extended Properties=\"text;HDR=No;FMT=Delimited\";", tempFile.Directory.FullName);
 			OleDbConnection conn = new OleDbConnection(connString);
-			conn.Open();
-			OleDbDataAdapter adapter = new OleDbDataAdapter(string.Format("SELECT * FROM {0}",tempFile.Name), conn);
-			DataTable table = new DataTable();
-			adapter.Fill(table);
-			//convert to a multidimensional array
-			string[][] values = new string[table.Rows.Count][];
-			for(i=0;i<table.Rows.Count;i++)
+			try
 			{
-				DataRow row = table.Rows[i];
-				values[i] = new string[table.Columns.Count];
-				for(int j=0;j<table.Columns.Count;j++)
+				conn.Open();
+				OleDbDataAdapter adapter = new OleDbDataAdapter(string.Format("SELECT * FROM {0}",tempFile.Name), conn);
+				DataTable table = new DataTable();
+				adapter.Fill(table);
+				//convert to a multidimensional array
+				string[][] values = new string[table.Rows.Count][];
+				for(i=0;i<table.Rows.Count;i++)
 				{
-					// DBNull cells become "" through ToString.
-					values[i][j] = row[j].ToString();
+					DataRow row = table.Rows[i];
+					values[i] = new string[table.Columns.Count];
+					for(int j=0;j<table.Columns.Count;j++)
+					{
+						// DBNull cells become "" through ToString.
+						values[i][j] = row[j].ToString();
+					}
 				}
+				return values;
 			}
-			//close nice
-			conn.Close();
-			//delete the csv file
-			tempFile.Delete();
-      
-			return values;
+			finally
+			{
+				//close nice
+				conn.Close();
+				//delete the csv file and the .tmp file whose name it took
+				tempFile.Delete();
+				File.Delete(Path.ChangeExtension(tempFile.FullName, ".tmp"));
+			}
 		}
 		#endregion
 	}

@@ -72,6 +72,7 @@ namespace GalmeLix
 				else
 					break;
 			}
+			iStream.Close();
 			OutputBuffer = OutputStream.ToArray();
 			return OutputBuffer;
 		}

@@ -1,7 +1,7 @@
 #!/usr/bin/python3
 """Stand-in for the TalleZa server: the LicenseScanner web service (SOAP 1.1, namespace
 http://sales.example/webservices/, at /webservices/LicenseScannerService.asmx) and the sign-in page
-/signin/signin.aspx that GalmeLix.CreateTallezaCookie calls.
+/signin/signin.aspx that GalmeLix.CreateTallezaCookie posts to (fields from the query string or a posted form).
 
 Usage: talleza.py PORT FOLDER
 Answers from data.json beside this file; appends every call it gets to FOLDER/calls.jsonl and every uploaded customer
@@ -78,23 +78,27 @@ class Handler(BaseHTTPRequestHandler):
 		self.end_headers()
 		self.wfile.write(body)
 
-	def do_GET(self):
+	# The sign-in page reads its fields from the query string or a posted form, as an ASP.NET page's Request[name] does.
+	def signin(self, form):
 		url = urlsplit(self.path)
 		if url.path.lower() != '/signin/signin.aspx':
 			return self.answer(404, b'Not found', 'text/plain')
-		q = dict((k, v[0]) for k, v in parse_qs(url.query).items())
+		q = dict((k, v[0]) for k, v in parse_qs(url.query + '&' + form).items())
 		args = {'dealerId': q.get('txtdealerid'), 'userName': q.get('txtusername'), 'password': q.get('txtpassword')}
 		ok = employee(args) > 0
-		append('calls.jsonl', {'method': 'signin', 'args': args, 'valid': ok})
+		append('calls.jsonl', {'method': 'signin', 'url': self.path, 'args': args, 'valid': ok})
 		if ok:
 			self.answer(200, b'<html><body>Signed in</body></html>', 'text/html', [('Set-Cookie', 'ASP.NET_SessionId=%s; path=/' % secrets.token_hex(12))])
 		else:
 			self.answer(200, b'<html><body>The login is not valid.</body></html>', 'text/html')
 
+	def do_GET(self):
+		self.signin('')
+
 	def do_POST(self):
 		body = self.rfile.read(int(self.headers.get('Content-Length') or 0))
 		if urlsplit(self.path).path.lower() != SERVICE.lower():
-			return self.answer(404, b'Not found', 'text/plain')
+			return self.signin(body.decode('ascii'))
 		try:
 			call = ET.fromstring(body).find('{http://schemas.xmlsoap.org/soap/envelope/}Body')[0]
 			name = call.tag.split('}')[-1]

@@ -91,7 +91,14 @@ namespace GalmeLix.Tests
 
 			Assert.Equal(reason, call["IgnoreReason"]);
 			Assert.Equal(0, call["ImportStatus"]);
-			Assert.Single(Database.GetCallTransactions(Conn()).Select("CallTransactionID = " + call["CallTransactionID"]));
+			Assert.Empty(Database.GetCallTransactions(Conn()).Select("CallTransactionID = " + call["CallTransactionID"]));
+		}
+
+		[Fact]
+		public void GetCallTransactionsListsTheCallsStillToImport()
+		{
+			int pending = Database.RecordTransaction("<adf></adf>", Conn());
+			Assert.Single(Database.GetCallTransactions(Conn()).Select("CallTransactionID = " + pending));
 		}
 
 		[Fact]
@@ -165,6 +172,7 @@ namespace GalmeLix.Tests
 			Assert.EndsWith("Application Name=GalmeLix Development", new DBConnection(new[] { "-dev" }).ConnString);
 			Assert.EndsWith("Application Name=GalmeLix Production", new DBConnection().ConnString);
 			Assert.Throws<ArgumentException>(() => new DBConnection(DBConnectionType.PostClose));
+			Assert.Equal("Data Source=elsewhere", new DBConnection(DBConnectionType.PostClose, "Data Source=elsewhere").ConnString);
 
 			RegistryKey zenvoria = Registry.LocalMachine.OpenSubKey(@"Software\Zenvoria", true);
 			RegistryKey strings = zenvoria.OpenSubKey("Connection Strings");

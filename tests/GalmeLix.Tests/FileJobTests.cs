@@ -10,6 +10,7 @@ namespace GalmeLix.Tests
 	public class SavedSettings
 	{
 		public string Printer;
+		public object Paper;
 		private int copies;
 		public int Copies { get { return copies; } set { copies = value; } }
 	}
@@ -24,7 +25,6 @@ namespace GalmeLix.Tests
 			Assert.Equal(text, Compression.GetDataFromStream(Compression.UnzipDataToStream(zipped)));
 
 			Stream serialized = Compression.SerializeObjectToStream(new[] { "a", "b" });
-			serialized.Position = 0;
 			Assert.Equal(new[] { "a", "b" }, Compression.DeserializeFromStream(serialized));
 		}
 
@@ -35,12 +35,14 @@ namespace GalmeLix.Tests
 			SavedSettings settings = new SavedSettings();
 			settings.Printer = "Front desk";
 			settings.Copies = 3;
+			settings.Paper = "Letter";
 
 			SaveProperties.SaveObject(settings, folder, "test.options");
 			SavedSettings loaded = (SavedSettings)SaveProperties.LoadObject(folder, "test.options");
 
 			Assert.Equal("Front desk", loaded.Printer);
 			Assert.Equal(3, loaded.Copies);
+			Assert.Equal("Letter", loaded.Paper);
 			Assert.Null(SaveProperties.LoadObject(folder, "missing.options"));
 			Directory.Delete(folder, true);
 		}

@@ -69,6 +69,13 @@ namespace GalmeLix.Tests
 		}
 
 		[Fact]
+		public void CDataUrlKeepsItsBareAmpersand()
+		{
+			string bare = GenericCall.Replace("http://calls.example/p?a=1&amp;b=2", "<![CDATA[http://calls.example/p?a=1&b=2]]>");
+			Assert.Equal("http://calls.example/p?a=1&b=2", new ParseADF().Parse(bare).Customer.callURL);
+		}
+
+		[Fact]
 		public void CallWithoutDurationIsInitialCall()
 		{
 			string noDuration = GenericCall.Replace("<duration>65</duration>", "");

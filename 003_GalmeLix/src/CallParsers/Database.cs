@@ -26,7 +26,7 @@ namespace GalmeLix.CallParsers
 		public static DataTable GetCallTransactions(SqlConnection conn)
 		{
 			//get call transactions into a data table, filter unfinished call transactions
-			SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM CallTransactions WHERE ImportStatus = 0 and Ignore = 1 ", conn);
+			SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM CallTransactions WHERE ImportStatus = 0 and Ignore = 0 ", conn);
 			//declare a DataTable to fill
 			DataTable table = new DataTable();
 			//fill it
@@ -121,16 +121,21 @@ namespace GalmeLix.CallParsers
 			sqlComm.Parameters["@DeskManagerId"].Direction = ParameterDirection.Output;
 			sqlComm.Parameters.Add(new SqlParameter("@SalespersonId", SqlDbType.Int));
 			sqlComm.Parameters["@SalespersonId"].Direction = ParameterDirection.Output;
-			//execute
-			sqlComm.ExecuteNonQuery();
-			//return the out values
-			DealerID = (string)sqlComm.Parameters["@DealerId"].Value;
-			LocationID = (int)sqlComm.Parameters["@LocationId"].Value;
-			DeskmanagerID = (int)sqlComm.Parameters["@DeskManagerId"].Value;
-			SalespersonID = (int)sqlComm.Parameters["@SalespersonId"].Value;
-			
-			//close the connection
-			dbConn.Close();
+			try
+			{
+				//execute
+				sqlComm.ExecuteNonQuery();
+				//return the out values
+				DealerID = (string)sqlComm.Parameters["@DealerId"].Value;
+				LocationID = (int)sqlComm.Parameters["@LocationId"].Value;
+				DeskmanagerID = (int)sqlComm.Parameters["@DeskManagerId"].Value;
+				SalespersonID = (int)sqlComm.Parameters["@SalespersonId"].Value;
+			}
+			finally
+			{
+				//close the connection
+				dbConn.Close();
+			}
 		}
 
 		//Insert new Dealer Entries in the DB
@@ -239,12 +244,17 @@ namespace GalmeLix.CallParsers
 			sqlComm.Parameters.Add(new SqlParameter("@CustomerId", SqlDbType.Int));
 			sqlComm.Parameters["@CustomerId"].Direction = ParameterDirection.Output;
 
-			//execute the command
-			sqlComm.ExecuteNonQuery();
-			//set the CustomerID
-			call.Customer.CustomerId = (int)sqlComm.Parameters["@customerid"].Value;
-			
-			sqlComm.Connection.Close();
+			try
+			{
+				//execute the command
+				sqlComm.ExecuteNonQuery();
+				//set the CustomerID
+				call.Customer.CustomerId = (int)sqlComm.Parameters["@customerid"].Value;
+			}
+			finally
+			{
+				sqlComm.Connection.Close();
+			}
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace GalmeLix
 				{
 					SerializationEntry se = e.Current;
 					FieldInfo fi = obj.GetType().GetField(se.Name, BindingFlags.Public |BindingFlags.Instance|BindingFlags.NonPublic	);
-					if (fi != null && !fi.IsNotSerialized && se.Value != null && se.ObjectType == fi.FieldType)
+					if (fi != null && !fi.IsNotSerialized && se.Value != null && fi.FieldType.IsAssignableFrom(se.ObjectType))
 						fi.SetValue(obj, se.Value);
 				}
 			}
@@ -219,8 +219,14 @@ namespace GalmeLix
 			FileStream fs =  new System.IO.FileStream(tempFileInfo.FullName, FileMode.Create);
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.SurrogateSelector = new GalmeLix.ZenvoriaSurrogateSelector();
-			bf.Serialize(fs, objToSave);
-			fs.Close();
+			try
+			{
+				bf.Serialize(fs, objToSave);
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 		#endregion
 

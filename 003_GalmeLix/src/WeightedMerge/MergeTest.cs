@@ -59,6 +59,7 @@ SELECT dealerId, buyerfirstname, buyermiddleinitial, buyerlastname, buyermailing
 					row["buyerhomephone"]);
 				// Set so the record itself is skipped when it comes back among the candidates.
 				ci.CustomerId = CustomerId;
+				ci.GetVinsFromDatabase(this.conn);
 				return MatchCustomers(ci);
 			}
 			else return new CustomerInfo[0];
@@ -69,6 +70,7 @@ SELECT dealerId, buyerfirstname, buyermiddleinitial, buyerlastname, buyermailing
 		/// </summary>
 		public CustomerInfo[] MatchCustomers(CustomerInfo custToMatch) {
 			ArrayList customerInfosFound = new ArrayList();
+			ArrayList vinCustomerIds = new ArrayList();
 			SortedList sortedList = new SortedList();
 			DataSet ds = new DataSet();
 			SqlDataAdapter da;
@@ -89,9 +91,9 @@ ORDER BY customerid
 ", this.conn);
 				da.SelectCommand.Parameters.Add(new SqlParameter("@vin", vin));
 				da.SelectCommand.Parameters.Add(new SqlParameter("@dealerid", custToMatch.DealerId));
+				// Tables[0] is the "customers_vin" table; it is emptied so each VIN scores only its own rows.
+				ds.Clear();
 				da.Fill(ds, "customers_vin");
-				// Tables[0] is the "customers_vin" table, which keeps growing across VINs, so rows
-				// from earlier VINs are scored again.
 				if (ds.Tables[0].Rows.Count > 0) {
 					//iterate through each row from the database...
 					foreach (DataRow row in ds.Tables[0].Rows) {
@@ -107,6 +109,7 @@ ORDER BY customerid
 						sortedList[totalWeight] = (int)row["customerid"];
 						if (totalWeight > maxWeightFound) maxWeightFound = totalWeight;
 						customerInfosFound.Add(foundInfo);
+						vinCustomerIds.Add(foundInfo.CustomerId);
 					}
 				}
 			}
@@ -128,12 +131,10 @@ ORDER BY customerid
 				if (ds.Tables["customers_lastname"].Rows.Count > 0) {
 					//iterate through each row from the database...
 					foreach (DataRow row in ds.Tables["customers_lastname"].Rows) {
-						// skip the customer itself if it came in the list...
-						if ((int)row["customerid"] == custToMatch.CustomerId) continue;
+						// skip the customer itself if it came in the list, and those the VIN search found...
+						if ((int)row["customerid"] == custToMatch.CustomerId || vinCustomerIds.Contains((int)row["customerid"])) continue;
 						
 						CustomerInfo foundInfo = CustomerInfo.MakeCustomerInfoFromRow(custToMatch.DealerId, row);
-						// Candidates found here may duplicate ones found by VIN; nothing removes
-						// them.
 						foundInfo.Weights = CompareRecords(custToMatch, foundInfo);
 						customerInfosFound.Add(foundInfo);
 					}
@@ -176,12 +177,12 @@ ORDER BY customerid
 				// differs, e.g. "12 main st" and "12 main street".
 				string[] partsX = custX.Address.ToLower().Split(' ');
 				string[] partsY = custY.Address.ToLower().Split(' ');
-				if (partsX.Length == partsY.Length) {
+				if (partsX.Length == partsY.Length && partsX.Length > 1) {
 					int count = 0;
 					for (int i=0; i<partsX.Length; i++) {
 						if (partsX[i] == partsY[i]) count++;
 					}
-					// A one-word address therefore always matches a different one-word address.
+					// A one-word address has to be equal, which the check above already tried.
 					if (count >= partsX.Length-1)
 						weights.Address = defaultWeights.Address;
 				}

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace GalmeLix.CallParsers.Feeds
@@ -36,9 +37,9 @@ namespace GalmeLix.CallParsers.Feeds
 			calldata = calldata.Replace("\t\t\t\t]]>", "");
 			calldata = calldata.Replace(">]]>",">");
 			calldata = calldata.Replace("]]>","");
-			// Ampersands are turned into ";amp;" so LoadXml does not fail on a bare "&"; the call
-			// URL is turned back into "&" further down.
-			calldata = calldata.Replace(" & "," ;amp; ");
+			// Ampersands that start no entity, and "&amp;", are turned into ";amp;" so LoadXml does not
+			// fail on a bare "&"; the call URL is turned back into "&" further down.
+			calldata = Regex.Replace(calldata, "&(?!#?\\w+;)", ";amp;");
 			calldata = calldata.Replace("&amp;",";amp;");
 			calldata = calldata.Replace("o's","os");
 			calldata = calldata.Replace("-8:00","");
