@@ -1,6 +1,6 @@
 # Starts the SQL Server stand-in (tds_server.py) over PostgreSQL for the tests; sourced by tests/run.sh.
 # PostgreSQL 15 is started if it is not running; database and role "galmelix" get a fresh GalmeLix schema
-# (003_GalmeLix/sql/schema.sql). The connection strings go where DBConnection reads them: Mono keeps
+# (GalmeLix/sql/schema.sql). The connection strings go where DBConnection reads them: Mono keeps
 # HKLM\Software\Zenvoria\Connection Strings in files under MONO_REGISTRY_PATH.
 sqlserver_port=1433
 pg_isready -q -h 127.0.0.1 || pg_ctlcluster 15 main start
@@ -9,7 +9,7 @@ SELECT 'CREATE ROLE galmelix LOGIN PASSWORD ''galmelix''' WHERE NOT EXISTS (SELE
 DROP DATABASE IF EXISTS galmelix WITH (FORCE);
 CREATE DATABASE galmelix OWNER galmelix;
 SQL
-PGPASSWORD=galmelix psql -q -h 127.0.0.1 -U galmelix -d galmelix -v ON_ERROR_STOP=1 -f 003_GalmeLix/sql/schema.sql
+PGPASSWORD=galmelix psql -q -h 127.0.0.1 -U galmelix -d galmelix -v ON_ERROR_STOP=1 -f GalmeLix/sql/schema.sql
 
 /usr/bin/python3 stubs/SqlServer/tds_server.py "$sqlserver_port" >"$RUN_DIR/sqlserver.log" 2>&1 &
 echo $! > "$RUN_DIR/sqlserver.pid"
