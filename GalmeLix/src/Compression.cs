@@ -24,18 +24,18 @@ namespace GalmeLix
 		{
 			MemoryStream msIn = new MemoryStream(data);
 			ZipInputStream zis = new ZipInputStream(msIn);
-			ZipEntry anEntry = zis.GetNextEntry();
+			zis.GetNextEntry();
 
-			int entriesRead;
+			int bytesRead;
 			byte[] OutputData = new byte[2048];
 			MemoryStream msOut = new MemoryStream();
 
 			//Read in blocks from the in memory file until you exhaust the in memory file.
 			while(true)
 			{
-				entriesRead = zis.Read(OutputData,0,2048);
-				if(entriesRead > 0)
-					msOut.Write(OutputData, 0, entriesRead);
+				bytesRead = zis.Read(OutputData,0,OutputData.Length);
+				if(bytesRead > 0)
+					msOut.Write(OutputData, 0, bytesRead);
 				else
 				{
 					msOut.Position = 0;
@@ -64,7 +64,7 @@ namespace GalmeLix
 		}
 		#endregion
 
-		#region SerializeToZip
+		#region ZipDataFromStream
 		/// <summary>
 		/// The ZipDataFromStream method compresses the contents of the given stream
 		/// into a single zip entry and returns the bytes of the zip file.
@@ -88,8 +88,7 @@ namespace GalmeLix
 			}
 			s.Finish();
 			s.Close();
-			byte[] outputBytes = baseStream.ToArray();
-			return outputBytes;
+			return baseStream.ToArray();
 		}
 		#endregion
 
