@@ -27,13 +27,13 @@ namespace GalmeLix
 
 		public ReadPowerPrintFile(string zipFileName)
 		{
-			FileStream fileOutputStream = new FileStream(zipFileName, FileMode.Open, FileAccess.Read);
-			byte[] FluffContent = new byte[fileOutputStream.Length];	
-			fileOutputStream.Read(FluffContent,0,FluffContent.Length);
-			fileOutputStream.Close();
-			MemoryStream FluffContentBuffer = new MemoryStream(FluffContent);
+			FileStream fileInputStream = new FileStream(zipFileName, FileMode.Open, FileAccess.Read);
+			byte[] ZipContent = new byte[fileInputStream.Length];	
+			fileInputStream.Read(ZipContent,0,ZipContent.Length);
+			fileInputStream.Close();
+			MemoryStream ZipContentBuffer = new MemoryStream(ZipContent);
 
-			diffedZipFile = new ZipFile(FluffContentBuffer);
+			diffedZipFile = new ZipFile(ZipContentBuffer);
 			loadManifest();
 		}
 
@@ -59,22 +59,21 @@ namespace GalmeLix
 
 		private byte[] GetFileFromZipFile(string fileName)
 		{
-			ZipEntry XmlManifestEntry = diffedZipFile.GetEntry(fileName);
-			Stream iStream = diffedZipFile.GetInputStream(XmlManifestEntry);
+			ZipEntry FileEntry = diffedZipFile.GetEntry(fileName);
+			Stream iStream = diffedZipFile.GetInputStream(FileEntry);
 			byte[] OutputBuffer = new byte[2048];
 		
 			MemoryStream OutputStream = new MemoryStream();
 			while(true)
 			{
-				int iRead = iStream.Read(OutputBuffer,0,2048);
+				int iRead = iStream.Read(OutputBuffer,0,OutputBuffer.Length);
 				if (iRead>0)
 					OutputStream.Write(OutputBuffer,0,iRead);
 				else
 					break;
 			}
 			iStream.Close();
-			OutputBuffer = OutputStream.ToArray();
-			return OutputBuffer;
+			return OutputStream.ToArray();
 		}
 
 		private byte[] GetDiffedFileFromZipFile(string fileName, string uncompressedFileName, string CRC)
@@ -88,7 +87,7 @@ namespace GalmeLix
 			return Reconstruct(StarterFileContentArray, DiffContentArray, Convert.ToInt64(CRC));
 		}
 
-	public byte[] LoadFile(string fileName)
+		public byte[] LoadFile(string fileName)
 		{
 			byte[] returnData;
 			XmlNodeList nl = _fileManifest.GetElementsByTagName("z:row");
@@ -116,15 +115,13 @@ namespace GalmeLix
 
 			// strip headers from file and store to destination string
 			ArrayList starterFileList = new ArrayList(starterFileArray);
-			ArrayList arrayList = new ArrayList(diffFileArray);
+			ArrayList diffList = new ArrayList(diffFileArray);
 
 			// interate through difflist
 			Change curChange;
-			int counter = 0;
-			while (arrayList.Count > 1)
+			while (diffList.Count > 1)
 			{
-				curChange = GetChange(arrayList);
-				counter ++;
+				curChange = GetChange(diffList);
 
 				// paste curChange into StarterFile contents
 				if (curChange.ChangeType=='d')
@@ -145,12 +142,12 @@ namespace GalmeLix
 				}
 
 			}
-			string[] factArray = (string[])starterFileList.ToArray(typeof(System.String));
-			string returnString = string.Join("\n",factArray);
+			string[] reconstructedLines = (string[])starterFileList.ToArray(typeof(System.String));
+			string returnString = string.Join("\n",reconstructedLines);
 			// strip carriage returns
-			StringBuilder ugly = new StringBuilder(returnString);
-			ugly.Replace("\r","");
-			returnString = ugly.ToString();
+			StringBuilder stripped = new StringBuilder(returnString);
+			stripped.Replace("\r","");
+			returnString = stripped.ToString();
 
 			// run CRC
 			crc32 crc = new crc32();
