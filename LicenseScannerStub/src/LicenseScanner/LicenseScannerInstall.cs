@@ -103,9 +103,9 @@ namespace LicenseScanner
 
 				try
 				{
-					System.IO.FileInfo fi1 = new System.IO.FileInfo(Path.Combine(Environment.SystemDirectory,"cacls.exe"));
+					System.IO.FileInfo cacls = new System.IO.FileInfo(Path.Combine(Environment.SystemDirectory,"cacls.exe"));
 
-					ProcessStartInfo psi = new ProcessStartInfo(fi1.FullName);
+					ProcessStartInfo psi = new ProcessStartInfo(cacls.FullName);
 
 					// Normalize License directory
                     psi.Arguments = string.Format("\"{0}\" /T /E /G Users:C",fi.Directory.FullName);

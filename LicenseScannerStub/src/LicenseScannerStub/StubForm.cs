@@ -79,14 +79,14 @@ namespace LicenseScannerStub
 
 				pf.Show();
 
-                FileInfo fi2;
-				byte[] buffer = new byte[1000];				
+				FileInfo keyFile;
+				byte[] buffer;
 
 				pf.Label2Text = "Starting up License Scanner";
 				pf.Close();
 
-				fi2 = new System.IO.FileInfo(Path.Combine(fi.Directory.FullName,"configsecurity.key"));
-				if (!fi2.Exists)
+				keyFile = new System.IO.FileInfo(Path.Combine(fi.Directory.FullName,"configsecurity.key"));
+				if (!keyFile.Exists)
 				{
 					System.IO.Stream fs = assm.GetManifestResourceStream("LicenseScannerStub.configsecurity.key");
 
@@ -94,7 +94,7 @@ namespace LicenseScannerStub
 
 					fs.Read(buffer,0,buffer.Length);
 
-					fs = fi2.OpenWrite();
+					fs = keyFile.OpenWrite();
 
 					fs.Write(buffer,0,buffer.Length);
 
@@ -102,9 +102,9 @@ namespace LicenseScannerStub
 				}
 
 				// Load new assembly
-				System.Reflection.Assembly assm3 = System.Reflection.Assembly.LoadFrom(Path.Combine(fi.Directory.FullName,"LicenseScanner.dll"));
+				System.Reflection.Assembly scannerAssm = System.Reflection.Assembly.LoadFrom(Path.Combine(fi.Directory.FullName,"LicenseScanner.dll"));
 
-				Type type = assm3.GetType("LicenseScanner.ScannerForm");
+				Type type = scannerAssm.GetType("LicenseScanner.ScannerForm");
 
 				if (type==null)
 				{
@@ -112,7 +112,7 @@ namespace LicenseScannerStub
 				}
 				else 
 				{
-					Form fm = assm3.CreateInstance("LicenseScanner.ScannerForm") as Form;
+					Form fm = scannerAssm.CreateInstance("LicenseScanner.ScannerForm") as Form;
 
 					Application.Run(fm);
 				}
