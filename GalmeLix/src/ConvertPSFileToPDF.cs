@@ -22,8 +22,6 @@ namespace GalmeLix
 			if(!lGhostScript.Exists)
 				throw new Exception("GhostScript not available!");
 
-			String sGhostScriptBase = lGhostScript.Directory.Parent.FullName;
-			
 			ProcessStartInfo psi = new ProcessStartInfo(lGhostScript.FullName);
 			psi.WorkingDirectory = lGhostScript.Directory.FullName;
 			psi.UseShellExecute = false;

@@ -50,13 +50,13 @@ namespace GalmeLix
         /// </summary>
         public ParsedOutName( string OriginalName,
                                string FirstName,
-                               string MiddieInitial,
+                               string MiddleInitial,
                                string LastName,
                                string Suffix )
         {
             this._originalName = OriginalName;
             this._firstName = FirstName;
-            this._middleInitial = MiddieInitial;
+            this._middleInitial = MiddleInitial;
             this._lastName = LastName;
             this._suffix = Suffix;
         }

@@ -23,9 +23,7 @@ namespace GalmeLix
 					RemotingFileTransfer transfer = (RemotingFileTransfer) RemotingServices.Connect(
 						typeof(RemotingFileTransfer),"tcp://localhost:65100/RemoteFileProcessor");
       
-					byte[] returnValue = transfer.ConvertFile(fileName, instructions, file);
-        
-					return returnValue;
+					return transfer.ConvertFile(fileName, instructions, file);
 				}
 				finally
 				{

@@ -65,7 +65,7 @@ namespace GalmeLix.CallParsers
 			conn.Open();
 			cmd.Parameters.Add(new SqlParameter("@CallId", CallId));
 			cmd.Parameters.Add(new SqlParameter("@IgnoreReason", IgnoreReason));
-			int retVal = cmd.ExecuteNonQuery();
+			cmd.ExecuteNonQuery();
 			conn.Close();
 		}
 

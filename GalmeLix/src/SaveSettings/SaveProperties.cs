@@ -14,8 +14,7 @@ namespace GalmeLix.SaveSettings
 		{
 			string s = assemblyName.Substring(0, assemblyName.IndexOf(","));		
 			Assembly endAssem = Assembly.Load(s);
-			Type tt = endAssem.GetType(typeName);
-			return tt;
+			return endAssem.GetType(typeName);
 		}
 	}
 }
@@ -134,7 +133,7 @@ namespace GalmeLix
 			{
 				if(_defaultPath == null)
 				{
-					string moPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+					string appDataPath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 					Assembly tempAssembly = Assembly.GetEntryAssembly();
 					if(tempAssembly == null)
 						tempAssembly = Assembly.GetCallingAssembly();
@@ -145,7 +144,7 @@ namespace GalmeLix
 						appCompName = ((AssemblyCompanyAttribute)atts[0]).Company;
 					if(appCompName == "")
 						appCompName = "Zenvoria";
-					_defaultPath = Path.Combine(moPath, appCompName);
+					_defaultPath = Path.Combine(appDataPath, appCompName);
 				}
 				return _defaultPath;
 			}

@@ -54,7 +54,7 @@ namespace GalmeLix.CallParsers.Feeds
 			CustomerInfo cust = call.Customer;
 
 			//process the xml
-			if ( mDebug ) Console.WriteLine("detail: " + calldata.ToString());
+			if ( mDebug ) Console.WriteLine("detail: " + calldata);
 			XmlDocument doc = new  XmlDocument();
 			doc.XmlResolver = null;
 			doc.LoadXml(calldata);
